@@ -11,7 +11,7 @@ namespace Tools.File {
 	//==============================================================
 	//	フォーム位置情報の保存と復元
 	//==============================================================
-	public class XmlLocation {
+	public partial class XmlLocation {
 		//----------------------------------------------
 		//	メッセージメンバー
 		//----------------------------------------------
@@ -272,12 +272,6 @@ namespace Tools.File {
 			}
 			return bFlag;
 		}
-		//----------------------------------------------
-		//	位置指定
-		//----------------------------------------------
-		public static bool LoadLocation(Form form) {
-			return LoadLocation(form, null);
-		}
 		//==============================================
 		//	フォームの位置情報を保存する
 		//==============================================
@@ -308,9 +302,6 @@ namespace Tools.File {
 				xmlLocation = null;
 			}
 			return bFlag;
-		}
-		public static bool SaveLocation(Form form) {
-			return SaveLocation(form, null);
 		}
 	}
 }

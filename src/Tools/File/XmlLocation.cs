@@ -7,12 +7,12 @@ namespace Tools.File {
 	/// <summary>
 	/// XmlSettingにフォームの場所を保存
 	/// </summary>
-	internal class XmlLocation {
+	public partial class XmlLocation {
 
-		private const string nodeWidth = "Width";
-		private const string nodeHeight = "Height";
-		private const string nodeLeft = "Left";
-		private const string nodeTop = "Top";
+		private const string nodeFormWidth = "Width";
+		private const string nodeFormHeight = "Height";
+		private const string nodeFormLeft = "Left";
+		private const string nodeFormTop = "Top";
 		private const string nodeState = "WindowState";
 
 		/// <summary>
@@ -54,13 +54,13 @@ namespace Tools.File {
 				int x = 0;
 				// TryParse leaves 0 when an entry is missing or not a number, so a missing
 				// position places the form at 0.
-				int.TryParse(setting.GetString(strName + "/" + nodeLeft), out x);
+				int.TryParse(setting.GetString(strName + "/" + nodeFormLeft), out x);
 				int y = 0;
-				int.TryParse(setting.GetString(strName + "/" + nodeTop), out y);
+				int.TryParse(setting.GetString(strName + "/" + nodeFormTop), out y);
 				int w = 0;
-				int.TryParse(setting.GetString(strName + "/" + nodeWidth), out w);
+				int.TryParse(setting.GetString(strName + "/" + nodeFormWidth), out w);
 				int h = 0;
-				int.TryParse(setting.GetString(strName + "/" + nodeHeight), out h);
+				int.TryParse(setting.GetString(strName + "/" + nodeFormHeight), out h);
 				FormWindowState state = FormWindowState.Normal;
 				try {
 					// A missing or unknown state string throws here and is ignored, leaving
@@ -81,6 +81,8 @@ namespace Tools.File {
 				if(diff2<0){
 					x+=diff2; 
 				}
+				// 保存位置を優先する（Mono は Load の後で CenterScreen を適用するため）
+				owner.StartPosition = FormStartPosition.Manual;
 				owner.Location = new Point(x, y);
 				// A width or height below 1 means no usable saved size, so the current size is
 				// kept.
@@ -118,13 +120,13 @@ namespace Tools.File {
 				setting.Load();
 				string prefix = Path.GetDirectoryName(owner.GetType().ToString());
 				string strName = owner.GetType().ToString().Substring(prefix.Length);
-				setting.SetString(strName + "/" + nodeLeft, owner.Location.X.ToString());
-				setting.SetString(strName + "/" + nodeTop, owner.Location.Y.ToString());
+				setting.SetString(strName + "/" + nodeFormLeft, owner.Location.X.ToString());
+				setting.SetString(strName + "/" + nodeFormTop, owner.Location.Y.ToString());
 				// Size is written only in the Normal state, so a maximized size never replaces the
 				// saved restored size.
 				if (owner.WindowState == FormWindowState.Normal) {
-					setting.SetString(strName + "/" + nodeWidth, owner.Size.Width.ToString());
-					setting.SetString(strName + "/" + nodeHeight, owner.Size.Height.ToString());
+					setting.SetString(strName + "/" + nodeFormWidth, owner.Size.Width.ToString());
+					setting.SetString(strName + "/" + nodeFormHeight, owner.Size.Height.ToString());
 				}
 				setting.SetString(strName + "/" + nodeState, TypeDescriptor.GetConverter(typeof(FormWindowState)).ConvertToInvariantString(owner.WindowState));
 				setting.Save();
