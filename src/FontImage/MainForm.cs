@@ -1063,7 +1063,7 @@ namespace FontImage {
 				string strFormat="({0:D"+strCount.Length.ToString()+"})";
 				//ファイル作成
 				for (int i = 0; i < chars.Length; i++) {
-					string f= Path.Combine(path, name + string.Format(strFormat, i + 1) + ext);
+					string f= Path.Combine(path, name + string.Format(strFormat, i + 1) + Path.GetExtension(file));
 					SaveImage( f, chars[i].ToString(), zoom );
 				}
 			}
