@@ -70,9 +70,9 @@ namespace Tools.File {
 
 				//少なくとも タイトルバーが画面内に有るように調整する
 				Rectangle r = new Rectangle(new Point(x, y), new Size(w, h));
-				// Only the bottom and right edges of the primary screen are checked; the form is
-				// moved back by the overshoot. For example, a bottom edge of 1100 on a screen 1080
-				// high moves y up by 20.
+				// The bottom and right edges of the primary screen are checked and the form is moved
+				// back by the overshoot. For example, a bottom edge of 1100 on a screen 1080 high
+				// moves y up by 20. The top and left edges are then kept inside all screens.
 				int diff1=Screen.PrimaryScreen.Bounds.Bottom - r.Bottom;
 				if(diff1<0){
 					y+=diff1; 
@@ -81,6 +81,8 @@ namespace Tools.File {
 				if(diff2<0){
 					x+=diff2; 
 				}
+				y=System.Math.Max(y, SystemInformation.VirtualScreen.Top);
+				x=System.Math.Max(x, SystemInformation.VirtualScreen.Left);
 				// 保存位置を優先する（Mono は Load の後で CenterScreen を適用するため）
 				owner.StartPosition = FormStartPosition.Manual;
 				owner.Location = new Point(x, y);
@@ -120,8 +122,11 @@ namespace Tools.File {
 				setting.Load();
 				string prefix = Path.GetDirectoryName(owner.GetType().ToString());
 				string strName = owner.GetType().ToString().Substring(prefix.Length);
-				setting.SetString(strName + "/" + nodeFormLeft, owner.Location.X.ToString());
-				setting.SetString(strName + "/" + nodeFormTop, owner.Location.Y.ToString());
+				// A minimized form reports an off-screen location, so the last saved position is kept.
+				if (owner.WindowState != FormWindowState.Minimized) {
+					setting.SetString(strName + "/" + nodeFormLeft, owner.Location.X.ToString());
+					setting.SetString(strName + "/" + nodeFormTop, owner.Location.Y.ToString());
+				}
 				// Size is written only in the Normal state, so a maximized size never replaces the
 				// saved restored size.
 				if (owner.WindowState == FormWindowState.Normal) {

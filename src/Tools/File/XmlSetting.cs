@@ -159,8 +159,8 @@ namespace Tools.File {
 		/// </summary>
 		public bool Save() {
 			ClearMessage();
-			// A missing file gets a fresh UTF-8 document before saving, and that new document
-			// replaces whatever was loaded into xmlFile.
+			// A missing file gets a UTF-8 XML declaration before saving; the values already set in
+			// xmlFile are kept and written with it.
 			if ( false == System.IO.File.Exists(strXmlFile) ) {
 				if ( false == xmlFile.Create(encDefault) ) {
 					SetMessage(xmlFile.Message);

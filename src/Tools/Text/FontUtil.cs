@@ -31,8 +31,9 @@ namespace Tools.Text {
 		public static FontFamily[] GetInstalledFont() {
 			// Unlike FontFamilyArray, this enumerates only the fonts installed on the system, not
 			// the generic families.
-			InstalledFontCollection pFont = new InstalledFontCollection();
-			return pFont.Families;
+			using (InstalledFontCollection pFont = new InstalledFontCollection()) {
+				return pFont.Families;
+			}
 		}
 		//----------------------------------------------
 		//	検索
