@@ -1238,11 +1238,14 @@ namespace FontImage {
 						if(brush != null) brush.Dispose();
 					}
 					//後始末
+					g.Dispose();
 					font.Dispose();
 
-					// コントロールへ描画
+					// コントロールへ描画（前のイメージは解放する）
+					Image old = pictureBox.Image;
 					pictureBox.Size = drawsize;
 					pictureBox.Image = bmp;
+					if (old != null) old.Dispose();
 					pictureBox.Refresh();
 
 					SaveEnable(true);
@@ -1310,8 +1313,9 @@ namespace FontImage {
 						g.DrawString(text, font, brush, 0, 0);
 					}
 					//後始末
+					g.Dispose();
 					font.Dispose();
-					{
+					using (bmp) {
 						//画像ファイルの保存
 						ImageFormat format = ImgFile.WhatImageFormat(file);
 						// The image format is chosen from the file name.
@@ -1341,7 +1345,6 @@ namespace FontImage {
 						} else {
 							ImgFile.SaveImage(file, bmp);
 						}
-						bmp.Dispose();
 						wait.End();
 					}
 				} catch (Exception) {
