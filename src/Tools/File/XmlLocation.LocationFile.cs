@@ -236,10 +236,10 @@ namespace Tools.File {
 		public static bool LoadLocation(Form form, string file) {
 			// Settings are kept per executable and per Windows user, under
 			// root/ExeName/UserName/Location.
-			string nodeRoot = getExeName();
+			string strExe = getExeName();
 			string strUser = SysInfo.UserName;
 			XmlLocation xmlLocation = new XmlLocation( file );
-			xmlLocation.NodePath = nodeRoot + "/" + strUser;
+			xmlLocation.NodePath = strExe + "/" + strUser;
 			bool bFlag = false;
 			try {
 				if (xmlLocation.Load()) {
@@ -279,10 +279,10 @@ namespace Tools.File {
 		//	フォームの位置情報を保存する
 		//----------------------------------------------
 		public static bool SaveLocation(Form form, string file) {
-			string nodeRoot = getExeName();
+			string strExe = getExeName();
 			string strUser = SysInfo.UserName;
 			XmlLocation xmlLocation = new XmlLocation( file );
-			xmlLocation.NodePath = nodeRoot + "/" + strUser;
+			xmlLocation.NodePath = strExe + "/" + strUser;
 			bool bFlag = false;
 			try {
 				// A minimised or maximised form keeps its size fields at -1, so the next load
@@ -294,7 +294,7 @@ namespace Tools.File {
 					xmlLocation.Height = form.Height;
 				}
 				// The device name is always saved, even when the window state skipped the bounds.
-				xmlLocation.strDeviceName = Screen.FromControl(form).DeviceName; ;
+				xmlLocation.strDeviceName = Screen.FromControl(form).DeviceName;
 				bFlag = xmlLocation.Save();
 			}
 			catch { return false; }

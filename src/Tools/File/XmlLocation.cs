@@ -24,7 +24,7 @@ namespace Tools.File {
 			// Walks the Owner chain to the top-level form, so an owned dialog reads and writes the
 			// same entries as the form that owns it.
 			while (form.Owner != null) {
-				form = (Form)form.Owner;
+				form = form.Owner;
 			}
 			return form;
 		}
@@ -73,13 +73,13 @@ namespace Tools.File {
 				// The bottom and right edges of the primary screen are checked and the form is moved
 				// back by the overshoot. For example, a bottom edge of 1100 on a screen 1080 high
 				// moves y up by 20. The top and left edges are then kept inside all screens.
-				int diff1=Screen.PrimaryScreen.Bounds.Bottom - r.Bottom;
-				if(diff1<0){
-					y+=diff1; 
+				int diffBottom=Screen.PrimaryScreen.Bounds.Bottom - r.Bottom;
+				if(diffBottom<0){
+					y+=diffBottom; 
 				}
-				int diff2=Screen.PrimaryScreen.Bounds.Right - r.Right;
-				if(diff2<0){
-					x+=diff2; 
+				int diffRight=Screen.PrimaryScreen.Bounds.Right - r.Right;
+				if(diffRight<0){
+					x+=diffRight; 
 				}
 				y=System.Math.Max(y, SystemInformation.VirtualScreen.Top);
 				x=System.Math.Max(x, SystemInformation.VirtualScreen.Left);
