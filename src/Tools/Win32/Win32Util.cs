@@ -19,7 +19,7 @@ namespace Tools.Win32
 			try
 			{
 				IntPtr hMenu = User32.GetSystemMenu(hWnd, 0);
-				User32.RemoveMenu(hMenu, 0xF060, 0);
+				User32.RemoveMenu(hMenu, User32.SystemCommand.SC_CLOSE, User32.Menuflags.MF_BYCOMMAND);
 			}
 			catch
 			{
