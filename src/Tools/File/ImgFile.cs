@@ -36,7 +36,7 @@ namespace Tools.File {
 			ImageFormat imageformat = null;
 			// The comparison ignores case, so ".Png" and ".PNG" both map to PNG; an unknown
 			// extension returns null.
-			string ext = Path.GetExtension(file).ToUpper();;
+			string ext = Path.GetExtension(file).ToUpper();
 			switch (ext) {
 			case ".BMP":	{ imageformat = ImageFormat.Bmp;	break; }
 			case ".JPG":	{ imageformat = ImageFormat.Jpeg;	break; }
@@ -190,15 +190,15 @@ namespace Tools.File {
 				//----------------------------------------------
 				//	独自アルゴリズムでパレットに一致するカラーを配列に登録
 				//----------------------------------------------
-				using (Bitmap bmp24 = new Bitmap(bmp.Width, bmp.Height, PixelFormat.Format32bppArgb)) {
-					using (Graphics grp = Graphics.FromImage(bmp24)) {
+				using (Bitmap bmp32 = new Bitmap(bmp.Width, bmp.Height, PixelFormat.Format32bppArgb)) {
+					using (Graphics grp = Graphics.FromImage(bmp32)) {
 						grp.PageUnit = GraphicsUnit.Pixel;
 						grp.DrawImage(bmp, 0, 0, bmp.Width, bmp.Height);
 					}
 					//------------------------------
 					//	ビットロック
 					//------------------------------
-					Rectangle rect = new Rectangle(0, 0, bmp24.Width, bmp24.Height);
+					Rectangle rect = new Rectangle(0, 0, bmp32.Width, bmp32.Height);
 					// The source pixels are read with GetPixel from the 32-bit copy, while only
 					// the output is locked for direct writes.
 					BitmapData data = bmpTemp.LockBits(rect, ImageLockMode.WriteOnly, PixelFormat.Format8bppIndexed);
@@ -213,9 +213,9 @@ namespace Tools.File {
 						//----------------------------
 						//	カラーマッチ
 						//----------------------------
-						for (int y = 0; y < bmp24.Height; y++) {
-							for (int x = 0; x < bmp24.Width; x++) {
-								Color rgb = bmp24.GetPixel(x, y);
+						for (int y = 0; y < bmp32.Height; y++) {
+							for (int x = 0; x < bmp32.Width; x++) {
+								Color rgb = bmp32.GetPixel(x, y);
 								byte* pPixelBit = l + (y * stride) + x;
 								byte c = 0;
 								bool isFind = false;
