@@ -873,7 +873,6 @@ namespace FontImage {
 		}
 		#endregion
 
-		#region 残りのコード
 		/// <summary>
 		///  コンボボックス内テキスト変更時の処理
 		/// </summary>
@@ -1078,7 +1077,6 @@ namespace FontImage {
 			} catch {
 			}
 		}
-		#endregion
 		#endregion
 
 		#region ファンクション
