@@ -119,8 +119,8 @@ namespace Tools.File
 		}
 		public bool Create() { return Create(encDefault); }
 		/// <summary>
-		/// A null or empty encoding falls back to "utf-8". Calling this again adds a second
-		/// declaration.
+		/// A null or empty encoding falls back to "utf-8". A document holds one declaration, so
+		/// calling this again fails and returns false.
 		/// </summary>
 		public bool Create(string enc)
 		{
